@@ -1,0 +1,8 @@
+namespace ImgTool;
+
+using System.Windows;
+
+/// <summary>
+/// Interaction logic for App.xaml
+/// </summary>
+public partial class App : Application { }
