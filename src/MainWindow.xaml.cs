@@ -488,6 +488,7 @@ namespace ImgTool
 
             imgpo.IsRoundedCorner = this.cbRoundedCorner.IsChecked.GetBoolean(false);
             imgpo.RoundedCornerWidthStr = this.txtRoundedCornerWidth.Text;
+            imgpo.RoundedCornerWidthInt = this.txtRoundedCornerWidth.Text.GetInt32(10);
             imgpo.RoundedCornerColor = this.txtRoundedCornerColor.Text;
 
             imgpo.FileSize = this.txtFileSize.Text.GetDouble(0.0);
