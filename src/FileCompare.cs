@@ -171,7 +171,7 @@ public class FileCompare
 
                 if (preStr == "[M+]" && database_1.Length < prereleasedatabase_1.Length)
                 {
-                    item = new FileCompareResult(deepDir + fileDeepDir, 0, "文件大小不一致", preStr);
+                    item = new FileCompareResult(fileDeepDir, 0, "文件大小不一致", preStr);
                     ritem.Add(fileDeepDir + preStr, item);
                 }
             }
