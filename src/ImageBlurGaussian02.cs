@@ -114,7 +114,7 @@ public class ImageBlurGaussian02
             byte* srcPtr = (byte*)(void*)bmpData.Scan0;
 
             byte* dstPtr = (byte*)(void*)dstData.Scan0;
-            dstPtr += dstData.Stride * posY;
+            dstPtr += dstData.Stride * posY + fmatrixSize.X / 2 * matrixSize;
             for (int posX = fmatrixSize.X / 2; posX < bmpSrc.Width - fmatrixSize.X / 2; posX++)
             {
                 //每个点BGR三个(x-1..x+1,y-1..x+1,BGR)

@@ -96,8 +96,12 @@ public class ImageProcess
         if (imgpo.IsBlurGaussian)
         {
             // The blur steps through 3 bytes a pixel, so it gets a 24-bit copy.
-            using (Bitmap bmp24 = bmp.Clone(new Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb))
+            using (Bitmap bmp24 = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format24bppRgb))
             {
+                using (Graphics g = Graphics.FromImage(bmp24))
+                {
+                    g.DrawImage(bmp, 0, 0, bmp.Width, bmp.Height);
+                }
                 bmp = Next(bmp, ImageBlurGaussian02.GaussianBlur(bmp24));
             }
         }

@@ -129,13 +129,16 @@ public class ImageProcessTests
 
         using Bitmap grey = Process(Picture(4, 4, Color.Red), new ImageProcessObject { IsGray = true });
         using Bitmap blurred = Process(dot, new ImageProcessObject { IsBlurGaussian = true });
+        using Bitmap blurredRed = Process(Picture(8, 8, Color.Red), new ImageProcessObject { IsBlurGaussian = true });
         using Bitmap mosaic = Process(dot, new ImageProcessObject { BlurMosaicValue = 4 });
         using Bitmap rounded = Process(Picture(40, 40, Color.White), new ImageProcessObject { IsRoundedCorner = true, RoundedCornerWidthInt = 10, RoundedCornerColor = "FF0000" });
 
         Color g = grey.GetPixel(1, 1);
         Assert.True(g.R == g.G && g.G == g.B && g.R > 0 && g.R < 255, g.ToString());
         Assert.InRange((int)blurred.GetPixel(4, 5).R, 1, 254);
-        Assert.InRange((int)blurred.GetPixel(5, 5).R, 1, 254);
+        Assert.True(blurred.GetPixel(5, 5).R > blurred.GetPixel(4, 5).R);
+        Assert.Equal(blurred.GetPixel(4, 5), blurred.GetPixel(6, 5));
+        Assert.Equal(Color.Red.ToArgb(), blurredRed.GetPixel(4, 4).ToArgb());
         Assert.Equal(Color.White.ToArgb(), mosaic.GetPixel(3, 3).ToArgb());
         Assert.Equal(Color.Black.ToArgb(), mosaic.GetPixel(4, 4).ToArgb());
         Assert.Equal(Color.Black.ToArgb(), mosaic.GetPixel(5, 5).ToArgb());
