@@ -38,9 +38,7 @@ public class ImageBlurGaussian02
             stream1 = new MemoryStream();
 
             distBitmap.Save(stream1, System.Drawing.Imaging.ImageFormat.Png);
-            // GetBuffer returns the stream's whole backing array, which can be longer than the PNG
-            // bytes written. The array stays usable after stream1 is disposed.
-            imgByte = stream1.GetBuffer();
+            imgByte = stream1.ToArray();
             return imgByte;
         }
         catch (Exception ex)

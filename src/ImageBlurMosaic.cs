@@ -36,7 +36,7 @@ public class ImageBlurMosaic
 
             // distBitmap is tempBitmap itself, since Mosaic changes the bitmap in place.
             distBitmap.Save(stream1, System.Drawing.Imaging.ImageFormat.Png);
-            imgByte = stream1.GetBuffer();
+            imgByte = stream1.ToArray();
             return imgByte;
         }
         catch (Exception ex)

@@ -43,20 +43,20 @@ public class ImageChangeSizeHelper
             {
                 dwidth = iSizeWidth;
                 ratio = (double)iSizeWidth / (double)fbitmap.Width;
-                // The cast truncates: 1000×333 at width 500 gives height 166. A result of 0, as
-                // for 1000×1 at width 100, makes new Bitmap throw ArgumentException.
-                dheight = (int)(fbitmap.Height * ratio);                     
+                // The cast truncates: 1000×333 at width 500 gives height 166. A side never falls
+                // below 1, so 1000×1 at width 100 gives height 1.
+                dheight = Math.Max(1, (int)(fbitmap.Height * ratio));                     
             }
             else if (iSizeFlag == "h" || iSizeFlag == "按照“高度”拉伸缩放")
             {
                 dheight = iSizeHeith;
                 ratio = (double)iSizeHeith / (double)fbitmap.Height; 
-                dwidth=(int)(fbitmap.Width*ratio);
+                dwidth=Math.Max(1, (int)(fbitmap.Width*ratio));
             }
 
             //新建一个图像，大小为按照原大小缩放的缩略图   
             newfbitmap = new Bitmap(dwidth, dheight);
-            Graphics g = Graphics.FromImage(newfbitmap);
+            using Graphics g = Graphics.FromImage(newfbitmap);
 
             //设置缩放图像的质量               
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
@@ -71,9 +71,8 @@ public class ImageChangeSizeHelper
             //将Bitmap保存为byte[]
             stream1 = new MemoryStream();
 
-            newfbitmap.Save(stream1, System.Drawing.Imaging.ImageFormat.Png);
-            // The backing array from GetBuffer can hold more bytes than the PNG written into it.
-            imgByte = stream1.GetBuffer();
+            newfbitmap.Save(stream1, format);
+            imgByte = stream1.ToArray();
             return imgByte;
         }
         catch (Exception ex)

@@ -87,6 +87,12 @@ public class ImageProcessTests
 
         Assert.Equal(new Size(20, 10), byWidth.Size);
         Assert.Equal(new Size(40, 30), auto.Size);
+
+        MemoryStream png = new MemoryStream();
+        picture.Save(png, ImageFormat.Png);
+        byte[] bmp = ImageChangeSizeHelper.PicSized(png.ToArray(), 20, 0, "w", ImageFormat.Bmp, out _, out _);
+        Assert.Equal("BM", System.Text.Encoding.ASCII.GetString(bmp, 0, 2));
+        Assert.Equal(bmp.Length, System.BitConverter.ToInt32(bmp, 2));
     }
 
     [Fact]
