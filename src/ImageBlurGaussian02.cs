@@ -6,7 +6,7 @@ using System.IO;
 using System.Drawing.Imaging;
 
 /// <summary>
-/// Applies a fixed 3x3 blur to 24-bit images; the byte[] overload returns PNG bytes.
+/// Applies a fixed 3x3 blur to images; the byte[] overload returns PNG bytes.
 /// </summary>
 public class ImageBlurGaussian02
 {
@@ -95,11 +95,11 @@ public class ImageBlurGaussian02
     /// <returns>效果图</returns>
     static public unsafe Bitmap Convolve(Bitmap bmpSrc, float[,] kernel)
     {
-        // distBitmap copies the source pixel format. The stepping below assumes 3 bytes per pixel,
-        // so the input must be a 24-bit format.
+        // distBitmap copies the source pixel format. Both are locked as Format24bppRgb, which gives
+        // the 3 bytes per pixel that the stepping below assumes, whatever their own format.
         Bitmap distBitmap = new Bitmap(bmpSrc.Width, bmpSrc.Height, bmpSrc.PixelFormat);
-        System.Drawing.Imaging.BitmapData dstData = distBitmap.LockBits(new Rectangle(0, 0, distBitmap.Width, distBitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, distBitmap.PixelFormat);
-        System.Drawing.Imaging.BitmapData bmpData = bmpSrc.LockBits(new Rectangle(0, 0, bmpSrc.Width, bmpSrc.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, bmpSrc.PixelFormat);
+        System.Drawing.Imaging.BitmapData dstData = distBitmap.LockBits(new Rectangle(0, 0, distBitmap.Width, distBitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+        System.Drawing.Imaging.BitmapData bmpData = bmpSrc.LockBits(new Rectangle(0, 0, bmpSrc.Width, bmpSrc.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
         EPoint fmatrixSize = new EPoint(kernel.GetLength(0), kernel.GetLength(1));
 

@@ -145,6 +145,10 @@ public class ImageProcessTests
         Assert.True(blurred.GetPixel(5, 5).R > blurred.GetPixel(4, 5).R);
         Assert.Equal(blurred.GetPixel(4, 5), blurred.GetPixel(6, 5));
         Assert.Equal(Color.Red.ToArgb(), blurredRed.GetPixel(4, 4).ToArgb());
+        MemoryStream red = new MemoryStream();
+        Picture(8, 8, Color.Red).Save(red, ImageFormat.Png);
+        using Bitmap blurredBytes = new Bitmap(new MemoryStream(new ImageBlurGaussian02().GaussianBlur(red.ToArray())));
+        Assert.Equal(Color.Red.ToArgb(), blurredBytes.GetPixel(4, 4).ToArgb());
         Assert.Equal(Color.White.ToArgb(), mosaic.GetPixel(3, 3).ToArgb());
         Assert.Equal(Color.Black.ToArgb(), mosaic.GetPixel(4, 4).ToArgb());
         Assert.Equal(Color.Black.ToArgb(), mosaic.GetPixel(5, 5).ToArgb());
