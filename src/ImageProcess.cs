@@ -95,7 +95,7 @@ public class ImageProcess
         }
         if (imgpo.IsBlurGaussian)
         {
-            // The blur steps through 3 bytes a pixel, so it gets a 24-bit copy.
+            // The blur gets a 24-bit copy, in which transparent parts lie over black.
             using (Bitmap bmp24 = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format24bppRgb))
             {
                 using (Graphics g = Graphics.FromImage(bmp24))
