@@ -102,7 +102,7 @@ public class ImageProcess
                 {
                     g.DrawImage(bmp, 0, 0, bmp.Width, bmp.Height);
                 }
-                bmp = Next(bmp, ImageBlurGaussian02.GaussianBlur(bmp24));
+                bmp = Next(bmp, ImageBlurGaussian.GaussianBlur(bmp24));
             }
         }
         if (imgpo.BlurMosaicValue > 0)

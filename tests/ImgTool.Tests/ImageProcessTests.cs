@@ -147,7 +147,7 @@ public class ImageProcessTests
         Assert.Equal(Color.Red.ToArgb(), blurredRed.GetPixel(4, 4).ToArgb());
         MemoryStream red = new MemoryStream();
         Picture(8, 8, Color.Red).Save(red, ImageFormat.Png);
-        using Bitmap blurredBytes = new Bitmap(new MemoryStream(new ImageBlurGaussian02().GaussianBlur(red.ToArray())));
+        using Bitmap blurredBytes = new Bitmap(new MemoryStream(new ImageBlurGaussian().GaussianBlur(red.ToArray())));
         Assert.Equal(Color.Red.ToArgb(), blurredBytes.GetPixel(4, 4).ToArgb());
         Assert.Equal(Color.White.ToArgb(), mosaic.GetPixel(3, 3).ToArgb());
         Assert.Equal(Color.Black.ToArgb(), mosaic.GetPixel(4, 4).ToArgb());

@@ -8,7 +8,7 @@ using System.Drawing.Imaging;
 /// <summary>
 /// Applies a fixed 3x3 blur to images; the byte[] overload returns PNG bytes.
 /// </summary>
-public class ImageBlurGaussian02
+public class ImageBlurGaussian
 {
     /// <summary>
     /// 图片高斯模糊
@@ -101,34 +101,33 @@ public class ImageBlurGaussian02
         System.Drawing.Imaging.BitmapData dstData = distBitmap.LockBits(new Rectangle(0, 0, distBitmap.Width, distBitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
         System.Drawing.Imaging.BitmapData bmpData = bmpSrc.LockBits(new Rectangle(0, 0, bmpSrc.Width, bmpSrc.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
-        EPoint fmatrixSize = new EPoint(kernel.GetLength(0), kernel.GetLength(1));
+        EPoint kernelSize = new EPoint(kernel.GetLength(0), kernel.GetLength(1));
 
-        // This is the bytes per pixel, one per B, G and R channel, not the kernel size.
-        int matrixSize = 3;
+        int bytesPerPixel = 3;
 
         //图像点采样
-        for (int posY = fmatrixSize.Y / 2; posY < bmpSrc.Height - fmatrixSize.Y / 2; posY++)
+        for (int posY = kernelSize.Y / 2; posY < bmpSrc.Height - kernelSize.Y / 2; posY++)
         {
             byte* srcPtr = (byte*)(void*)bmpData.Scan0;
 
             byte* dstPtr = (byte*)(void*)dstData.Scan0;
-            dstPtr += dstData.Stride * posY + fmatrixSize.X / 2 * matrixSize;
-            for (int posX = fmatrixSize.X / 2; posX < bmpSrc.Width - fmatrixSize.X / 2; posX++)
+            dstPtr += dstData.Stride * posY + kernelSize.X / 2 * bytesPerPixel;
+            for (int posX = kernelSize.X / 2; posX < bmpSrc.Width - kernelSize.X / 2; posX++)
             {
                 //每个点BGR三个(x-1..x+1,y-1..x+1,BGR)
-                for (int spectrum = 0; spectrum < matrixSize; spectrum++)   //bgr
+                for (int spectrum = 0; spectrum < bytesPerPixel; spectrum++)   //bgr
                 {
                     //变量 累积
                     float result = 0;
                     //循环表格
-                    for (int fy = 0; fy < fmatrixSize.Y; fy++)
+                    for (int fy = 0; fy < kernelSize.Y; fy++)
                     {
-                        for (int fx = 0; fx < fmatrixSize.X; fx++)
+                        for (int fx = 0; fx < kernelSize.X; fx++)
                         {
                             // A neighbour's address is Scan0 + channel + column×3 + row×Stride;
                             // rows use Stride because each row may be padded. The later byte cast
                             // drops the fraction, so 200.7 becomes 200.
-                            result += (kernel[fx, fy]) * (*(srcPtr + spectrum + (posX + fx - fmatrixSize.X / 2) * matrixSize + (posY + fy - fmatrixSize.Y / 2) * bmpData.Stride));
+                            result += (kernel[fx, fy]) * (*(srcPtr + spectrum + (posX + fx - kernelSize.X / 2) * bytesPerPixel + (posY + fy - kernelSize.Y / 2) * bmpData.Stride));
                         }
                     }
                     *dstPtr = (byte)(result);
@@ -207,7 +206,7 @@ public class ImageBlurGaussian02
 
         public PointF ToPointF()
         {
-            return new PointF((float)this.x, (float)this.y);
+            return new PointF(this.x, this.y);
         }
 
         public Point ToPoint()
@@ -217,7 +216,7 @@ public class ImageBlurGaussian02
 
         public SizeF ToSizeF()
         {
-            return new SizeF((float)this.x, (float)this.y);
+            return new SizeF(this.x, this.y);
         }
 
         public Size ToSize()
