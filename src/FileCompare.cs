@@ -157,19 +157,19 @@ public class FileCompare
             //如果文件存在，则进行大小比较
             if (System.IO.File.Exists(dest + fileDeepDir))
             {
-                System.IO.FileInfo database_1 = new System.IO.FileInfo(filename);
+                System.IO.FileInfo srcFileInfo = new System.IO.FileInfo(filename);
 
-                System.IO.FileInfo prereleasedatabase_1 = new System.IO.FileInfo(dest + fileDeepDir);
+                System.IO.FileInfo destFileInfo = new System.IO.FileInfo(dest + fileDeepDir);
 
                 // "[M-]" reports source files larger than dest, and "[M+]" reports those smaller.
                 // Any other preStr reports nothing, and equal sizes never produce a row.
-                if (preStr == "[M-]" && database_1.Length > prereleasedatabase_1.Length)
+                if (preStr == "[M-]" && srcFileInfo.Length > destFileInfo.Length)
                 {
                     item = new FileCompareResult(fileDeepDir, 0, "文件大小不一致", preStr);
                     ritem.Add(fileDeepDir + preStr, item);
                 }
 
-                if (preStr == "[M+]" && database_1.Length < prereleasedatabase_1.Length)
+                if (preStr == "[M+]" && srcFileInfo.Length < destFileInfo.Length)
                 {
                     item = new FileCompareResult(fileDeepDir, 0, "文件大小不一致", preStr);
                     ritem.Add(fileDeepDir + preStr, item);
@@ -285,13 +285,12 @@ public class FileCompare
         var files = Directory.GetFiles(src + deepDir);
         foreach (var filename in files)
         {
-            string tmp = filename;
-            System.IO.FileInfo fileInfo = new System.IO.FileInfo(tmp);
+            System.IO.FileInfo fileInfo = new System.IO.FileInfo(filename);
             // The threshold is inclusive: a file of exactly length bytes is listed.
             if (fileInfo.Length >= length)
             {
                 FileCompareResult item = new FileCompareResult(deepDir, 1, ShowFileLength(fileInfo.Length), "[>"+ShowFileLength(length)+"]");
-                ritem.Add(tmp, item);
+                ritem.Add(filename, item);
             }               
         }
 
@@ -308,7 +307,7 @@ public class FileCompare
     {
         // Gives gigabytes with two decimals in the current culture: 1,610,612,736 bytes gives
         // "1.50G", and 536,870,912 gives "0.50G".
-        string result = ((double)len / (double)Config.FILE_4G_LENGTH).ToString("#0.00");
+        string result = ((double)len / Config.FILE_1G_LENGTH).ToString("#0.00");
         result += "G";
         return result;
     }

@@ -641,7 +641,7 @@ namespace ImgTool
             int depth = 0;
             // Gigabytes to bytes in long arithmetic. For example, 2 gives 2 * 1024^3 = 2147483648,
             // which would overflow an int. Text that is not a number gives 0.
-            long newLength = length.GetInt64(0) * 1024 * 1024 * 1024;
+            long newLength = length.GetInt64(0) * Config.FILE_1G_LENGTH;
             FileCompare.ToFileLength(source, newLength, "", ref files, depth);
             foreach (var key in files.Keys)
             {
