@@ -372,7 +372,7 @@ namespace ImgTool
         {
             this.lblRet.Content = "处理：" + currentStep.ToString() + "/" + totalStep.ToString()
                 + "  已处理图片文件：" + imageStep.ToString()
-                + "  耗时：" + (DateTime.Now - startTime).TotalSeconds.ToString(("0.00")) + "秒";
+                + "  耗时：" + (DateTime.Now - startTime).TotalSeconds.ToString("0.00") + "秒";
             // Maximum is set before Value so that Value is not capped by an older, smaller
             // Maximum.
             this.proRet.Maximum = totalStep;
@@ -498,8 +498,8 @@ namespace ImgTool
             // stays responsive. The window is passed in so progress can be reported back. Delegate
             // BeginInvoke exists only on .NET Framework.
             ImageProcess ip = new ImageProcess();
-            ProcessImgDelegate fooA = new ProcessImgDelegate(ip.ProcessImg);
-            fooA.BeginInvoke(this, imgpo, null, null);
+            ProcessImgDelegate processImg = new ProcessImgDelegate(ip.ProcessImg);
+            processImg.BeginInvoke(this, imgpo, null, null);
         }
 
         private void btnSelect_Click(object sender, RoutedEventArgs e)
@@ -534,9 +534,9 @@ namespace ImgTool
             // SystemTestPerf reaches the window through this static field, so it must be set
             // before the test starts.
             SystemTestPerf._win = this;
-            SystemTestPerf.TestSystemDelegate fooA = new SystemTestPerf.TestSystemDelegate(SystemTestPerf.TestSystem);
+            SystemTestPerf.TestSystemDelegate testSystem = new SystemTestPerf.TestSystemDelegate(SystemTestPerf.TestSystem);
             // The delegate itself is passed as the async state object.
-            fooA.BeginInvoke(TestTimes, null, fooA);
+            testSystem.BeginInvoke(TestTimes, null, testSystem);
         }
 
         private void cbCanvas_Click(object sender, RoutedEventArgs e)
@@ -636,7 +636,7 @@ namespace ImgTool
             string destination = this.txtFileDestination.Text;
             string rename = this.txtFileRename.Text;
             string length = this.txtFileLength.Text;
-            string messag = "";
+            string message = "";
             SortedDictionary<string, FileCompareResult> files = new SortedDictionary<string, FileCompareResult>();
             int depth = 0;
             // Gigabytes to bytes in long arithmetic. For example, 2 gives 2 * 1024^3 = 2147483648,
@@ -645,13 +645,13 @@ namespace ImgTool
             FileCompare.ToFileLength(source, newLength, "", ref files, depth);
             foreach (var key in files.Keys)
             {
-                messag += files[key].Type + " ";
+                message += files[key].Type + " ";
                 // Columns are padded to fixed widths to line up in the Consolas result box.
-                messag += files[key].Result.FillString(" ", 8) + " ";
-                messag += key.FillString(" ", 80) + " ";
-                messag += "\n";
+                message += files[key].Result.FillString(" ", 8) + " ";
+                message += key.FillString(" ", 80) + " ";
+                message += "\n";
             }
-            this.txtFileResult.Text = messag;
+            this.txtFileResult.Text = message;
 
             // The folder fields are saved only after the action runs.
             IniRule.SaveIniFileCompare(source, destination, rename, length);
@@ -663,7 +663,7 @@ namespace ImgTool
             string destination = this.txtFileDestination.Text;
             string rename = this.txtFileRename.Text;
             string length = this.txtFileLength.Text;
-            string messag = "";
+            string message = "";
             SortedDictionary<string, FileCompareResult> files = new SortedDictionary<string, FileCompareResult>();
             int depth = 0;
 
@@ -685,10 +685,10 @@ namespace ImgTool
                 if (files[key].Count == 0)
                     result = files[key].Result;
 
-                messag += (files[key].Type + " " + files[key].Dir).FillString(" ", 80) + result;
-                messag += "\n";
+                message += (files[key].Type + " " + files[key].Dir).FillString(" ", 80) + result;
+                message += "\n";
             }
-            this.txtFileResult.Text = messag;
+            this.txtFileResult.Text = message;
 
             IniRule.SaveIniFileCompare(source, destination, rename, length);
         }
