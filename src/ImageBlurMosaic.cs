@@ -83,7 +83,6 @@ public class ImageBlurMosaic
         int width = b.Width;
         int height = b.Height;
         int mr = 0, mg = 0, mb = 0;
-        int istr = 0;
         // Format24bppRgb gives 3 bytes per pixel in B, G, R order whatever b's own format, which
         // the pointer steps below rely on.
         BitmapData bmData = b.LockBits(new Rectangle(0, 0, width, height),

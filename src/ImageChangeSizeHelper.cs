@@ -13,9 +13,9 @@ public class ImageChangeSizeHelper
     /// </summary>
     /// <param name="sourceImg">图片Byte数组</param>
     /// <param name="iSizeWidth">按照宽度拉伸缩放</param>
-    /// <param name="iSizeHeith">按照高度拉伸缩放</param>
+    /// <param name="iSizeHeight">按照高度拉伸缩放</param>
     /// <returns>处理后的图片Byte数组</returns>
-    public static byte[] PicSized(byte[] sourceImg, int iSizeWidth, int iSizeHeith, string iSizeFlag, ImageFormat format, out int outImgWidth, out int outImgHeight)
+    public static byte[] PicSized(byte[] sourceImg, int iSizeWidth, int iSizeHeight, string iSizeFlag, ImageFormat format, out int outImgWidth, out int outImgHeight)
     {
         //将byte[]数组转换为Bitmap
         MemoryStream stream = null;
@@ -49,8 +49,8 @@ public class ImageChangeSizeHelper
             }
             else if (iSizeFlag == "h" || iSizeFlag == "按照“高度”拉伸缩放")
             {
-                dheight = iSizeHeith;
-                ratio = (double)iSizeHeith / (double)fbitmap.Height; 
+                dheight = iSizeHeight;
+                ratio = (double)iSizeHeight / (double)fbitmap.Height; 
                 dwidth=Math.Max(1, (int)(fbitmap.Width*ratio));
             }
 
